@@ -126,6 +126,24 @@ namespace makeCabFile
         }
 
         /// <summary>
+        /// Starts cabwiz.exe, found on PATH, on the .inf that MakeINF wrote and waits for it to end,
+        /// since the .ini that MakeINI writes next names the .cab.
+        /// </summary>
+        public static void MakeCAB(TestWizard.WizardData wizData)
+        {
+            ProcessStartInfo procStartInfo = new ProcessStartInfo();
+            procStartInfo.WorkingDirectory = wizData.destDir;
+            procStartInfo.Arguments = "\"" + wizData.destDir + "\\" + wizData.targetName + ".inf\" /dest \"" + wizData.destDir + "\"";
+            if (wizData.compress)
+            {
+                procStartInfo.Arguments += " /compress";
+            }
+            procStartInfo.FileName = "cabwiz.exe";
+            procStartInfo.UseShellExecute = false;
+            Process.Start(procStartInfo).WaitForExit();
+        }
+
+        /// <summary>
         /// Writes the sample data source into destDir under the fixed name that MakeINF lists in
         /// SourceDisksFiles; the two names must stay in step.
         /// </summary>
