@@ -37,10 +37,10 @@ namespace Tests
             }
         }
 
-        string ModMC(string args)
+        string ModMC(string args, int exitCode = 0)
         {
             string output;
-            Assert.Equal(0, Run.Mono("ModMC.exe", args, new Dictionary<string, string> { { "SystemRoot", root } }, out output));
+            Assert.Equal(exitCode, Run.Mono("ModMC.exe", args, new Dictionary<string, string> { { "SystemRoot", root } }, out output));
             return output;
         }
 
@@ -149,7 +149,7 @@ namespace Tests
         {
             string bare = "<?xml version=\"1.0\"?><configuration><system.data /></configuration>";
             Write(bare);
-            Assert.Contains("Error: ", ModMC("RemUL 16 x"));
+            Assert.Contains("Error: ", ModMC("RemUL 16 x", 1));
             Assert.Equal(bare, Read(Folders[0]));
         }
     }

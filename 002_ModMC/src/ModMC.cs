@@ -167,7 +167,7 @@ namespace ModMC
                 } // switch
 
                 // Saving happens only when loading and editing succeed; any exception jumps to the
-                // catch, and the file on disk is left unchanged.
+                // catch, the file on disk is left unchanged and the process exits with 1.
                 machine_config.Save(filename);
 
                 if (verbose == true)
@@ -181,6 +181,7 @@ namespace ModMC
             catch (Exception ex)
             {
                 Console.WriteLine("Error: " + ex.Message);
+                Environment.ExitCode = 1;
             }
         }
         /// <summary>

@@ -69,9 +69,9 @@ namespace TestWizard
                 dest = dest.Substring(0, len - 1);
             sheet.wizData.destDir = dest;
             int idx;
-            // Case-insensitive, so "demo.CAB" gives targetName "demo"; a name without .cab is kept
-            // as typed. targetName later forms the .ini, .inf and .cab names.
-            if ((idx = nameBox.Text.LastIndexOf(".cab", System.StringComparison.OrdinalIgnoreCase)) == -1)
+            // Case-insensitive, so "demo.CAB" gives targetName "demo"; a name not ending in .cab is
+            // kept as typed. targetName later forms the .ini, .inf and .cab names.
+            if ((idx = nameBox.Text.LastIndexOf(".cab", System.StringComparison.OrdinalIgnoreCase)) == -1 || idx != nameBox.Text.Length - 4)
                 sheet.wizData.targetName = nameBox.Text;
             else
                 sheet.wizData.targetName = nameBox.Text.Substring(0, idx);

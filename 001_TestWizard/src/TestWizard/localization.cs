@@ -31,6 +31,8 @@ namespace TestWizard
             {
                 if (resource.EndsWith("master.xml"))
                 {
+                    if (Stream1 != null)
+                        Stream1.Close();
                     Stream1 = myAssembly.GetManifestResourceStream(resource);
                     if (Stream1 == null)
                     {
@@ -48,6 +50,7 @@ namespace TestWizard
             // Indexed by reader.Depth, so feature nesting must stay under 10 levels; a deeper
             // feature throws IndexOutOfRangeException.
             TreeNode[] parents = new TreeNode[10];
+            using (reader)
             while (reader.Read())
             {
                 switch (reader.NodeType)
@@ -55,6 +58,9 @@ namespace TestWizard
                     case XmlNodeType.Element:
                         if (reader.Name == "feature")
                         {
+                            // A feature that gets no node leaves no parent for the features
+                            // inside it.
+                            parents[reader.Depth] = null;
                             if (reader.GetAttribute("hidden") != "true")
                             {
                                 if (reader.GetAttribute("cedeploy") == "true")
@@ -156,6 +162,8 @@ namespace TestWizard
             {
                 if (resource.EndsWith("master.xml"))
                 {
+                    if (Stream1 != null)
+                        Stream1.Close();
                     Stream1 = myAssembly.GetManifestResourceStream(resource);
                     if (Stream1 == null)
                     {

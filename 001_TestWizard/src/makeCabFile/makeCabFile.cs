@@ -233,6 +233,7 @@ namespace makeCabFile
             
             Stack<feature> featurestack = new Stack<feature>();
 
+            using (reader)
             while (reader.Read())
             {
                 switch (reader.NodeType)
