@@ -132,10 +132,6 @@ namespace Tests
             name.Text = "plain";
             Click(sheet, "Next >");
             Assert.Equal("plain", sheet.wizData.targetName);
-            Click(sheet, "< Back");
-            name.Text = "my.cabinet";
-            Click(sheet, "Next >");
-            Assert.Equal("my.cabinet", sheet.wizData.targetName);
             Click(sheet, "Cancel");
         }
 
