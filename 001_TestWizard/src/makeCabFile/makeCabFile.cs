@@ -34,21 +34,20 @@ namespace makeCabFile
             // FileInfo.Delete does nothing when the file is absent, so no existence check is
             // needed; starting from no file means only the keys below end up in it.
             fi.Delete();
-            ini.IniFile MyInf = new ini.IniFile(wizData.destDir + "\\" + wizData.targetName + ".ini");
-            MyInf.IniWriteValue("CEAppManager", "Version", "1.0");
-            MyInf.IniWriteValue("CEAppManager", "Component", "sqlany16");
-            MyInf.IniWriteValue("sqlany16", "Description", "SQL Anywhere 16, Windows Mobile, Deployment");
-            MyInf.IniWriteValue("sqlany16", "InstallDir", wizData.destDir);
+            ini.IniFile MyIni = new ini.IniFile(wizData.destDir + "\\" + wizData.targetName + ".ini");
+            MyIni.IniWriteValue("CEAppManager", "Version", "1.0");
+            MyIni.IniWriteValue("CEAppManager", "Component", "sqlany16");
+            MyIni.IniWriteValue("sqlany16", "Description", "SQL Anywhere 16, Windows Mobile, Deployment");
+            MyIni.IniWriteValue("sqlany16", "InstallDir", wizData.destDir);
             // The cab is named by targetName alone and is looked for in InstallDir, which is the
             // same destDir.
-            MyInf.IniWriteValue("sqlany16", "CabFiles", wizData.targetName + ".cab");
+            MyIni.IniWriteValue("sqlany16", "CabFiles", wizData.targetName + ".cab");
             string paths64 = @"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\App Paths\CEAPPMGR.EXE";
             string paths32 = @"HKEY_LOCAL_MACHINE\Software\Wow6432Node\Microsoft\Windows\CurrentVersion\App Paths\CEAPPMGR.EXE";
-            var value = new object();
             // With a null value name, Registry.GetValue reads the key's default value and returns
             // null when the key is missing. The plain path is tried first, then the 32-bit view
             // under Wow6432Node.
-            value = Registry.GetValue(paths64, null, null);
+            object value = Registry.GetValue(paths64, null, null);
             if (value == null)
             {
                 value = Registry.GetValue(paths32, null, null);
@@ -157,13 +156,13 @@ namespace makeCabFile
                 fi.Delete();
             }
 
-            ini.IniFile MyInf = new ini.IniFile(filepath);
-            MyInf.IniWriteValue("ODBC", "uid", "dba");
-            MyInf.IniWriteValue("ODBC", "pwd", "sql");
-            MyInf.IniWriteValue("ODBC", "enginename", "demo");
-            MyInf.IniWriteValue("ODBC", "databasename", "demo");
-            MyInf.IniWriteValue("ODBC", "databasefile", "\\My Documents\\demo.db");
-            MyInf.IniWriteValue("ODBC", "start", "\\Program Files\\SQLAny16\\dbsrv16.exe");
+            ini.IniFile MyDsn = new ini.IniFile(filepath);
+            MyDsn.IniWriteValue("ODBC", "uid", "dba");
+            MyDsn.IniWriteValue("ODBC", "pwd", "sql");
+            MyDsn.IniWriteValue("ODBC", "enginename", "demo");
+            MyDsn.IniWriteValue("ODBC", "databasename", "demo");
+            MyDsn.IniWriteValue("ODBC", "databasefile", "\\My Documents\\demo.db");
+            MyDsn.IniWriteValue("ODBC", "start", "\\Program Files\\SQLAny16\\dbsrv16.exe");
         }
 
         /// <summary>
