@@ -50,10 +50,8 @@ namespace TestWizard
 
         private void browseButton_Click(object sender, System.EventArgs e)
         {
-            FolderBrowserDialog dlg = folderBrowserDialog1;
-
-            if (dlg.ShowDialog() == DialogResult.OK)
-                destFolderBox.Text = dlg.SelectedPath;
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+                destFolderBox.Text = folderBrowserDialog1.SelectedPath;
         }
 
         public override void OnWizardNext(Wizard.UI.WizardPageEventArgs e)

@@ -23,7 +23,7 @@ namespace TestWizard
         {
             treeView1.Nodes.Clear();
             bool has_cedeploy = false;
-            System.IO.Stream Stream1 = null;
+            System.IO.Stream stream = null;
             Assembly myAssembly = Assembly.GetExecutingAssembly();
 
             string[] resources = myAssembly.GetManifestResourceNames();
@@ -31,19 +31,19 @@ namespace TestWizard
             {
                 if (resource.EndsWith("master.xml"))
                 {
-                    if (Stream1 != null)
-                        Stream1.Close();
-                    Stream1 = myAssembly.GetManifestResourceStream(resource);
-                    if (Stream1 == null)
+                    if (stream != null)
+                        stream.Close();
+                    stream = myAssembly.GetManifestResourceStream(resource);
+                    if (stream == null)
                     {
                         MessageBox.Show("Error: can't find master.xml");
-                        Stream1.Close();
-                        Stream1 = null;
+                        stream.Close();
+                        stream = null;
                     }
                 }
             }
 
-            XmlTextReader reader = new XmlTextReader(Stream1);
+            XmlTextReader reader = new XmlTextReader(stream);
             // A null resolver keeps external DTDs and entities referenced by the document from
             // being fetched.
             reader.XmlResolver = null;
@@ -154,7 +154,7 @@ namespace TestWizard
         /// </summary>
         public static XmlTextReader GetXmlTextReader()
         {
-            System.IO.Stream Stream1 = null;
+            System.IO.Stream stream = null;
             System.Reflection.Assembly myAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
             string[] resources = myAssembly.GetManifestResourceNames();
@@ -162,19 +162,19 @@ namespace TestWizard
             {
                 if (resource.EndsWith("master.xml"))
                 {
-                    if (Stream1 != null)
-                        Stream1.Close();
-                    Stream1 = myAssembly.GetManifestResourceStream(resource);
-                    if (Stream1 == null)
+                    if (stream != null)
+                        stream.Close();
+                    stream = myAssembly.GetManifestResourceStream(resource);
+                    if (stream == null)
                     {
                         MessageBox.Show("Error: can't find master.xml");
-                        Stream1.Close();
-                        Stream1 = null;
+                        stream.Close();
+                        stream = null;
                     }
                 }
             }
 
-            XmlTextReader reader = new XmlTextReader(Stream1);
+            XmlTextReader reader = new XmlTextReader(stream);
             reader.XmlResolver = null;
             return reader;
         }
