@@ -13,7 +13,7 @@ namespace ModMC
             string action = "";
             string version = "";
             string build = "";
-            string assemblypath = "";
+            string option = "";
             bool verbose = false;
 
             // Fewer than three arguments only prints usage, and runit stays false so no file is
@@ -50,8 +50,8 @@ namespace ModMC
                 // it. Because verbose is still false at that point, nothing is printed.
                 try
                 {
-                    assemblypath = args[3];
-                    if (assemblypath.ToLower() == "-v")
+                    option = args[3];
+                    if (option.ToLower() == "-v")
                     {
                         verbose = true;
                         Console.WriteLine("Action: " + action);
@@ -88,8 +88,8 @@ namespace ModMC
             //ModMC.exe [Action] [version][build/assembly]
             String sysdir = System.Environment.GetEnvironmentVariable("SystemRoot");
 
-            String mc2032file;
-            String mc2064file;
+            String mc32file;
+            String mc64file;
 
             // The actions ending in 4 target the v4.0.30319 runtime configs, and all others target
             // v2.0.50727. The action string was lowercased in Main, so only lowercase values are
@@ -99,24 +99,24 @@ namespace ModMC
                   (action == "ul4") ||
                   (action == "remul4"))
             {
-                mc2032file = sysdir + @"\Microsoft.NET\framework\v4.0.30319\config\machine.config";
-                mc2064file = sysdir + @"\Microsoft.NET\framework64\v4.0.30319\config\machine.config";
+                mc32file = sysdir + @"\Microsoft.NET\framework\v4.0.30319\config\machine.config";
+                mc64file = sysdir + @"\Microsoft.NET\framework64\v4.0.30319\config\machine.config";
             }
             else
             {
-                mc2032file = sysdir + @"\Microsoft.NET\framework\v2.0.50727\config\machine.config";
-                mc2064file = sysdir + @"\Microsoft.NET\framework64\v2.0.50727\config\machine.config";
+                mc32file = sysdir + @"\Microsoft.NET\framework\v2.0.50727\config\machine.config";
+                mc64file = sysdir + @"\Microsoft.NET\framework64\v2.0.50727\config\machine.config";
             }
 
             // Each bitness is updated only when its config file exists, so a 32-bit-only machine
             // skips the framework64 file without error.
-            if (File.Exists(mc2032file) == true)
+            if (File.Exists(mc32file) == true)
             {
-                ModOneMC(mc2032file, action, version, build, verbose);
+                ModOneMC(mc32file, action, version, build, verbose);
             }
-            if (File.Exists(mc2064file) == true)
+            if (File.Exists(mc64file) == true)
             {
-                ModOneMC(mc2064file, action, version, build, verbose);
+                ModOneMC(mc64file, action, version, build, verbose);
             }
         }
 
