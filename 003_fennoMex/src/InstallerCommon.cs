@@ -301,10 +301,10 @@ namespace fennoMex
                 return;
             }
             
-            // The Packages subkey is assumed to exist. If it is missing, head is null and this
+            // The Packages subkey is assumed to exist. If it is missing, packages is null and this
             // throws, and applyTo absorbs the error as an integration failure.
-            Microsoft.Win32.RegistryKey head = vsKey.OpenSubKey("Packages");
-            Microsoft.Win32.RegistryKey guid = head.OpenSubKey(c_guidPkg);
+            Microsoft.Win32.RegistryKey packages = vsKey.OpenSubKey("Packages");
+            Microsoft.Win32.RegistryKey guid = packages.OpenSubKey(c_guidPkg);
             if ( guid != null )
             {
                 Verbose("Have install for " + _vsVer + " " + c_guidPkg);
@@ -402,8 +402,8 @@ namespace fennoMex
                 Verbose("Installing integration with " + vsName );
 
                 // do this up top so proper files will be registered in registry!!!
-                string asainstall = getInstallPath( vsVer, vsName );
-                if(asainstall != null)
+                string vsInstallDir = getInstallPath( vsVer, vsName );
+                if(vsInstallDir != null)
                 {
                     if (_doInstall) {
                         CreateRegistryKeys();
